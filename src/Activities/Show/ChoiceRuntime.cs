@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using AutoMate.Plugins;
 using AutoMate.Plugins.Runtime;
-using AutoMate.Plugins.UI.Winforms;
 using AutoMate.Plugins.Dialogs.Runtime.Dialogs;
 using AutoMate.Plugins.Dialogs.Actions.Show;
 using AutoMate.Plugins.Dialogs.Activities.Show;

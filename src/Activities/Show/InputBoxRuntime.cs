@@ -1,7 +1,6 @@
 using System;
 using AutoMate.Plugins;
 using AutoMate.Plugins.Runtime;
-using AutoMate.Plugins.UI.Winforms;
 using AutoMate.Plugins.Dialogs.Runtime.Dialogs;
 using AutoMate.Plugins.Dialogs.Actions.Show;
 using AutoMate.Plugins.Dialogs.Activities.Show;

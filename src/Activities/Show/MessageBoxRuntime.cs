@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using AutoMate.Plugins;
 using AutoMate.Plugins.Runtime;
-using AutoMate.Plugins.UI.Winforms;
 using AutoMate.Plugins.Dialogs.Runtime.Dialogs;
 using AutoMate.Plugins.Dialogs.Actions.Show;
 using AutoMate.Plugins.Dialogs.Activities.Show;
