@@ -11,10 +11,7 @@ namespace AutoMate.Plugins.Runtime
 		public ActivityException(Enum errorCode, string format, params object[] args)
 			: base(args.Length == 0 ? format : string.Format(format, args))
 		{
-			ErrorCode = errorCode;
 		}
-
-		public Enum ErrorCode { get; private set; }
 	}
 
 	/// <summary>
