@@ -164,8 +164,7 @@ namespace AutoMate.Plugins.Dialogs.Runtime.Dialogs
 			if(Settings.BringToFront && handle != IntPtr.Zero)
 				Windows.SetForegroundWindow(handle);
 			
-			// Selects the default text in the active box, but focus then moves to OK, so Enter
-			// confirms at once.
+			// Selects the default text in the active box and gives it focus, so typing replaces it.
 			if (Settings.MaskInput)
 			{
 				txtMaskedInput.SelectAll();
@@ -176,7 +175,6 @@ namespace AutoMate.Plugins.Dialogs.Runtime.Dialogs
 				txtInput.SelectAll();
 				txtInput.Focus();
             }
-            btnOk.Focus();
 
             // Polls IsTaskAborting every 250 ms, as nothing else tells the window about an abort.
             mAbortTimer.Interval = TimeSpan.FromMilliseconds(250);
@@ -190,18 +188,16 @@ namespace AutoMate.Plugins.Dialogs.Runtime.Dialogs
 
         private void Button_Click(object sender, RoutedEventArgs e)
         {
-            // Checks only txtInput, so masked input is not validated here; int.Parse throws if
-            // MaxLength is not numeric.
-            if (Settings.IsMaxLengthSet && txtInput.Text.Length > int.Parse(Settings.MaxLength))
+            // Checks only txtInput, so masked input is not validated here, and only for OK.
+            if (Settings.IsMaxLengthSet && sender == btnOk && txtInput.Text.Length > Settings.RMaxLength)
             {
                 //show error
-                var message = string.Format(R.ValidationError, Settings.MaxLength);
+                var message = string.Format(R.ValidationError, Settings.RMaxLength);
                 FailValidation(message);
             }
             else
             {
                 ClearValidationError();
-                // Validation runs for Cancel as well, so a too-long text also blocks cancelling.
                 ClickButton(((Button)sender).DataContext as ClickAction);
                 Close();
             }
@@ -291,9 +287,9 @@ namespace AutoMate.Plugins.Dialogs.Runtime.Dialogs
 					Duration = new Duration(new TimeSpan(0, 0, 1))
 				};
 
-				// Restores the PasswordBox's own border, which FailValidation set to zero while
+				// Restores the TextBox's own border, which FailValidation set to zero while
 				// the outer border was red.
-				txtMaskedInput.BorderThickness = new Thickness(1);
+				txtInput.BorderThickness = new Thickness(1);
 				bdValidationBorder.BorderBrush.BeginAnimation(SolidColorBrush.ColorProperty, ca);
 			}
 			failedValidation = false;
@@ -301,7 +297,7 @@ namespace AutoMate.Plugins.Dialogs.Runtime.Dialogs
 
         /// <summary>
         /// Animates the outer border from the PasswordBox border colour to red and fades the
-        /// message tooltip in under the password box.
+        /// message tooltip in under the text box.
         /// </summary>
         public void FailValidation(string message)
         {
@@ -317,9 +313,9 @@ namespace AutoMate.Plugins.Dialogs.Runtime.Dialogs
 
 			ttErrorMessage.BeginAnimation(OpacityProperty, GetFadeInAnimation(1000));
 
-			txtMaskedInput.BorderThickness = new Thickness(0);
+			txtInput.BorderThickness = new Thickness(0);
 
-			ttErrorMessage.PlacementTarget = txtMaskedInput;
+			ttErrorMessage.PlacementTarget = txtInput;
 			ttErrorMessage.Content = message;
 			ttErrorMessage.Visibility = Visibility.Visible;
 			ttErrorMessage.IsOpen = true;

@@ -99,9 +99,9 @@ namespace AutoMate.Plugins.Dialogs.Runtime.Activities.Show
 
             int upperBound = GetArrayUpperBound(settings.ArrayName, 0);
             int dimensions = GetArrayDimensions(settings.ArrayName);
-            // An upper bound of 0 is treated as a parse error, so an array holding only element 0
-            // is rejected.
-            if (upperBound == 0 || dimensions == 0)
+            // Only a variable that holds no array is a parse error; an upper bound of 0 is an
+            // array holding element 0 alone.
+            if (dimensions == 0)
                 throw new ActivityException(ShowError.ArrayParseError, R.ErrorArrayParse);
 
             settings.ListItems.Clear();
