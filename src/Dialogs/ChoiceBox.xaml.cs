@@ -67,21 +67,21 @@ namespace AutoMate.Plugins.Dialogs.Runtime.Dialogs
 
             // Handlers are detached again in Closing so a closed window holds no reference through
             // them.
-            Loaded += MessageBox_Loaded;			
-			Closing += MessageBox_Closing;
+            Loaded += ChoiceBox_Loaded;			
+			Closing += ChoiceBox_Closing;
         }
 
-		private void MessageBox_Closing(object sender, CancelEventArgs e)
+		private void ChoiceBox_Closing(object sender, CancelEventArgs e)
 		{
 			mStopTimer.Stop();
 			mUpdateTimer.Stop();
             mAbortTimer.Stop();
 
-            Loaded -= MessageBox_Loaded;
-            Closing -= MessageBox_Closing;
+            Loaded -= ChoiceBox_Loaded;
+            Closing -= ChoiceBox_Closing;
         }
 
-		private void MessageBox_Loaded(object sender, RoutedEventArgs e)
+		private void ChoiceBox_Loaded(object sender, RoutedEventArgs e)
 		{
 			var interopHelper = new WindowInteropHelper(this);
 			var handle = interopHelper.Handle;

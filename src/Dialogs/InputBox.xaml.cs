@@ -98,8 +98,8 @@ namespace AutoMate.Plugins.Dialogs.Runtime.Dialogs
                     txtInput.Text = settings.DefaultValue;
             }
 
-            Loaded += MessageBox_Loaded;			
-			Closing += MessageBox_Closing;
+            Loaded += InputBox_Loaded;			
+			Closing += InputBox_Closing;
         }
 
         /// <summary>
@@ -146,17 +146,17 @@ namespace AutoMate.Plugins.Dialogs.Runtime.Dialogs
             }
         }
 
-        private void MessageBox_Closing(object sender, CancelEventArgs e)
+        private void InputBox_Closing(object sender, CancelEventArgs e)
 		{
 			mStopTimer.Stop();
 			mUpdateTimer.Stop();
             mAbortTimer.Stop();
 
-            Loaded -= MessageBox_Loaded;
-            Closing -= MessageBox_Closing;
+            Loaded -= InputBox_Loaded;
+            Closing -= InputBox_Closing;
 		}
 
-		private void MessageBox_Loaded(object sender, RoutedEventArgs e)
+		private void InputBox_Loaded(object sender, RoutedEventArgs e)
         {
             var interopHelper = new WindowInteropHelper(this);
 			var handle = interopHelper.Handle;
