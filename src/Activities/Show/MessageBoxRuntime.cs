@@ -74,7 +74,7 @@ namespace AutoMate.Plugins.Dialogs.Runtime.Activities.Show
                         this.MessageBox = new MessageBox(settings);
                         this.MessageBox.ShowDialog();
                     }));
-                // Windows Forms dialogs need a single-threaded apartment thread.
+                // WPF windows need a single-threaded apartment thread.
                 thread.SetApartmentState(ApartmentState.STA);
                 thread.Start();
             }
